@@ -60,9 +60,7 @@ public class doorScript : MonoBehaviour {
         Vector3 posUp = new Vector3(doorObjTransform.position.x, doorObjTransform.position.y + yMoveAmount, doorObjTransform.position.z);
 
         doorAudio.Play();
-        // The whole of posDown is divided before the subtraction, so this is not the midpoint
-        // unless posDown is near the origin.
-        Vector3 halfwayPoint = posUp - posDown/2;
+        Vector3 halfwayPoint = (posUp + posDown) / 2;
         for (float i = posDown.y; i < halfwayPoint.y; i += doorMoveSpd)
         {
             doorMoveSpd -= doorMoveSpd / 200f; //Decelerate

@@ -130,9 +130,7 @@ public class enemyScript : MonoBehaviour
                     
                     if (!ragdollOnDeath)
                     {
-                        // Quaternion components are used here as if they were angles, so only the
-                        // -90 on X reliably shapes the final pose.
-                        Vector3 newRot = new Vector3(-90, transform.localRotation.y, transform.localRotation.z);
+                        Vector3 newRot = new Vector3(-90, transform.localRotation.eulerAngles.y, transform.localRotation.eulerAngles.z);
 
                         Quaternion q = new Quaternion();
                         q.eulerAngles = newRot;
@@ -314,16 +312,14 @@ public class enemyScript : MonoBehaviour
                     {
                         if (rayHit.collider.tag == "Player" && canAttack)
                         { 
-                            // The index is incremented before the switch, so case 0 is skipped and
-                            // the value 2 plays no sound.
                             audioSrcUseIndex += 1;
                             muzzleFlash.SetActive(true);
                             switch (audioSrcUseIndex)
                             {
-                                case 0:
+                                case 1:
                                     gunAudio.Play();
                                     break;
-                                case 1:
+                                case 2:
                                     gunAudio2.Play();
                                     break;
                                 case 3:

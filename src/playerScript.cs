@@ -638,7 +638,7 @@ public class playerScript : MonoBehaviour {
 			StopCoroutine(BloodEffect());
 			statusBar.SetActive(false);
 			bloodTexture.color = new Color(1, 1, 1, 0.2f);
-			skull.color = new Color(skull.color.b, skull.color.g, skull.color.b, 0);
+			skull.color = new Color(skull.color.r, skull.color.g, skull.color.b, 0);
 		}
 
 		// A click while dead respawns the player. Respawn starts ShootingDelay, so the same click
@@ -980,9 +980,8 @@ public class playerScript : MonoBehaviour {
 	/// isChangingWeapon is set only after the zoom-out, and cleared at the end.
 	/// </summary>
 	private IEnumerator WeaponChangeAnimation(int weaponChangeAmount, bool isScroll, bool justAnim) {
-		// This only yields one frame and does not return, so the change still goes ahead.
 		if(!(!isShooting && !Input.GetKey(KeyCode.Mouse0)) || isDead) {
-			yield return null;
+			yield break;
 		}
 		float weaponCamFov = weaponCam.fieldOfView;
 		float weaponCamFovOriginal = weaponCamFov;
@@ -1110,9 +1109,7 @@ public class playerScript : MonoBehaviour {
 					yield return new WaitForEndOfFrame();
 				}
 				if(!justAnim) {
-					// Passes true, so ChangeWeapon treats this offset as a scroll step: only -1
-					// and 1 change the weapon, and any other offset leaves the slot as it is.
-					ChangeWeapon(weaponChangeAmount, true);
+					ChangeWeapon(weaponChangeAmount, false);
 				}
 				isChangingWeapon = true;
 				yield return new WaitForSeconds(0.05f);
@@ -1239,10 +1236,10 @@ public class playerScript : MonoBehaviour {
 	/// </summary>
 	private IEnumerator FootSteps() {
 		while(true) {
+			if(isDead) {
+				break;
+			}
 			if(!isDead) {
-				if(isDead) {
-					break;
-				}
 				if(((moveVertical != 0 && isGrounded) || (moveHorizontal != 0 && isGrounded))) {
 					footstepAudio.clip = footstepSounds[0];
 					footstepAudio.pitch = Random.Range(.95f, 1.05f);
