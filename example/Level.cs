@@ -235,8 +235,8 @@ public static class Level
         e.isPlasmaExplosion = isPlasma;
         e.explosionGrowSpeed = 10;
         e.explosionMaxScale = maxScale;
-        e.explosionDamage = 60;
-        e.distanceFactor = 2;
+        e.explosionDamage = 30;
+        e.distanceFactor = 1;
         e.explosionPushForce = 10;
         Obj("ExplosionVisFX", g.transform, Vector3.zero);
         g.SetActive(false);
@@ -269,7 +269,7 @@ public static class Level
         e.enemyAudio = Audio(g);
         e.enemySounds = Clips("alert", "pain", "death");
         e.enemyBody = Obj("enemyBody", g.transform, Vector3.zero);
-        Box(e.enemyBody, new Vector3(0.8f, 1.8f, 0.8f));
+        Box(e.enemyBody, new Vector3(0.2f, 1.8f, 0.2f));
         e.enemyAnim = e.enemyBody.AddComponent<Animator>();
         e.muzzleFlash = Obj("MuzzleFlash", g.transform, new Vector3(0, 0.5f, 0.6f));
         e.muzzleFlash.SetActive(false);
