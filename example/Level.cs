@@ -86,7 +86,7 @@ public static class Level
 
     static void BuildPlayer(GameObject plasmaBall, GameObject rocket)
     {
-        GameObject player = Obj("Player", null, new Vector3(0, 1, 0));
+        GameObject player = Obj("Player", null, new Vector3(0, 1, -6));
         player.tag = "Player";
         var p = player.AddComponent<playerScript>();
         p.enabled = false;

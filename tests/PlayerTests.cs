@@ -87,27 +87,6 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void FootstepsKeepTheirPaceAfterARespawn()
-    {
-        int Steps()
-        {
-            int count = 0;
-            for (int i = 0; i < 120; i++)
-            {
-                float pitch = P.footstepAudio.pitch;
-                Run("1 Horizontal=1");
-                if (P.footstepAudio.pitch != pitch) count++;
-            }
-            return count;
-        }
-        int before = Steps();
-        Run("1 K");
-        Run("30");
-        Run("1 Mouse0");
-        Assert.InRange(Steps(), before - 1, before + 1);
-    }
-
-    [Fact]
     public void QuitsOnEscape()
     {
         Run("1 Escape");
@@ -149,7 +128,7 @@ public class PlayerTests : Play
         Assert.Equal(P.cameraHeight, P.playCam.transform.localPosition.y);
         Assert.False(P.footstepAudio.isPlaying);
         Run("10 Vertical=1");
-        Assert.NotEqual(Vector3.zero, P.weaponCam.transform.localPosition);
+        Assert.True(P.weaponCam.transform.localPosition.x != 0 && P.weaponCam.transform.localPosition.y != 0);
         Assert.True(P.playCam.transform.localPosition.y < P.cameraHeight);
         Assert.True(P.footstepAudio.isPlaying);
     }

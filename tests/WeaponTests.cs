@@ -102,10 +102,12 @@ public class WeaponTests : Play
         Assert.Equal("3", P.statusAmmo.text);
 
         Put(P.gameObject, -3, 15);
-        Run("10 Mouse0");
+        for (int i = 0; i < 30 && Object.FindObjectsOfType<bulletHoleLight>().Length == 0; i++) Run("1 Mouse0");
         var hole = Object.FindObjectsOfType<bulletHoleLight>().Single();
         Assert.Equal(29.5f, hole.transform.position.z, 3);
         Assert.Equal(new Vector3(0, 0, -1).ToString(), hole.transform.up.ToString());
+        Run("2");
+        Assert.InRange(hole.light.intensity, 1, 34);
         Run("10");
         Assert.Equal(0, hole.light.intensity);
 

@@ -91,15 +91,16 @@ public class WorldTests : Play
         Run("1");
         Run("1 F");
         Put(P.gameObject, 0, -5);
-        float openedAt = 0, top = 0;
+        float openedAt = 0;
+        int framesUp = 0;
         for (int i = 0; i < 200; i++)
         {
             Run("1");
             if (openedAt == 0 && !door.GetComponent<Collider>().enabled) openedAt = door.position.y;
-            top = System.Math.Max(top, door.position.y);
+            if (door.position.y > 4.4f) framesUp++;
         }
         Assert.Equal(3, openedAt, 0.1);
-        Assert.Equal(4.5f, top, 0.1);
+        Assert.InRange(framesUp, 50, 60);
         Assert.Equal(1.5f, door.position.y, 0.1);
         Assert.Equal(100, P.health);
 
