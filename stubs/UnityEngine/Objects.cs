@@ -21,7 +21,6 @@ namespace UnityEngine
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
 
-        public static Object Instantiate(Object original) => Instantiate<Object>(original);
         public static T Instantiate<T>(T original) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
@@ -33,16 +32,14 @@ namespace UnityEngine
                 if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
             return (T)map[original];
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            Object copy = Instantiate(original);
-            Transform t = copy is GameObject g ? g.transform : ((Component)copy).transform;
+            T copy = Instantiate(original);
+            Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
             t.position = position;
             t.rotation = rotation;
             return copy;
         }
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
-            (GameObject)Instantiate((Object)original, position, rotation);
 
         static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
@@ -148,7 +145,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
@@ -238,7 +235,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 up
         {
             get => rotation * Vector3.up;

@@ -48,10 +48,8 @@ namespace UnityEngine
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
 
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
-        }
+        // With a mass of 1, an impulse and a velocity change are the same.
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force; }
     }
 
     public struct RaycastHit
