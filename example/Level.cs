@@ -88,11 +88,12 @@ public static class Level
     {
         GameObject player = Obj("Player", null, new Vector3(0, 1, -6));
         player.tag = "Player";
+        var body = player.AddComponent<Rigidbody>();
+        Box(player, new Vector3(1, 2, 1));
         var p = player.AddComponent<playerScript>();
         p.enabled = false;
         player.AddComponent<setupLocalPlayer>();
-        p.playerRb = player.AddComponent<Rigidbody>();
-        Box(player, new Vector3(1, 2, 1));
+        p.playerRb = body;
         p.walkSpeed = 5;
         p.jumpForce = 8;
         p.jumpApex = 3;
@@ -142,8 +143,8 @@ public static class Level
             Weapon(cam, "Leg", "leg", "leg", 20, 40, null),
             Weapon(cam, "Thompson", "pistol", "pistol", 15, 10, null),
             Weapon(cam, "Chaingun", "chaingun", "chaingun", 10, 5, null),
-            Weapon(cam, "Plasmagun", "projectile", "plasma", 0, 10, plasmaBall),
-            Weapon(cam, "RocketLauncher", "projectile", "rocket", 0, 80, rocket),
+            Weapon(cam, "Plasmagun", "projectile", "plasma", 25, 10, plasmaBall),
+            Weapon(cam, "RocketLauncher", "projectile", "rocket", 40, 80, rocket),
         };
         p.weapons[0].GetComponent<weaponScript>().ammunition = 1;
         p.weapons[0].GetComponent<weaponScript>().isAvailable = true;
