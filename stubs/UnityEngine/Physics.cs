@@ -7,7 +7,7 @@ using UnityEngine.AI;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
@@ -23,7 +23,7 @@ namespace UnityEngine
         }
 
         internal bool Live => !destroyed && enabled && gameObject.activeInHierarchy;
-        internal virtual void Bounds(out Vector3 min, out Vector3 max) { min = max = transform.position; }
+        internal abstract void Bounds(out Vector3 min, out Vector3 max);
     }
 
     public class BoxCollider : Collider
