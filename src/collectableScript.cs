@@ -150,14 +150,7 @@ public class collectableScript : MonoBehaviour {
                     pickupObj.SetActive(false);
                 }
 
-                else {
-                    hasBeenPickedUp = false;
-                    
-                }
-
-                // This is an assignment, not a comparison: hasBeenPickedUp becomes the opposite of
-                // health, so only non-health pickups are destroyed here.
-                if (hasBeenPickedUp = !health)
+                if (hasBeenPickedUp)
                 {
                     pickupSound.volume = col.gameObject.GetComponent<playerScript>().pickupVolume;
                     Destroy(pickupObj);

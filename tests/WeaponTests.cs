@@ -8,6 +8,7 @@ public class WeaponTests : Play
     public void HealthPackIsRefusedAtFullHealthAndHealsUpToTheCap()
     {
         GameObject pack = GameObject.Find("HealthPack");
+        Object.Instantiate(pack, new Vector3(-3, 1, 12), Quaternion.identity);
         Put(P.gameObject, 0, 12);
         Run("5");
         Assert.Equal(100, P.health);
@@ -21,12 +22,17 @@ public class WeaponTests : Play
         Run("15");
         Assert.Equal("85", P.statusHealth.text);
         Assert.Equal("+25 HEALTH!", Level.Message());
-        Assert.False(pack.transform.Find("pickupObj").gameObject.activeSelf);
+        Assert.Null(pack.transform.Find("pickupObj"));
 
         Put(P.gameObject, 0, 0);
         Run("2");
         Put(P.gameObject, 0, 12);
         Run("200");
+        Assert.Equal("85", P.statusHealth.text);
+        Assert.Null(GameObject.Find("HealthPack"));
+
+        Put(P.gameObject, -3, 12);
+        Run("15");
         Assert.Equal("100", P.statusHealth.text);
         Assert.Equal("FULL HEALTH!", Level.Message());
     }
