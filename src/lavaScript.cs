@@ -6,6 +6,7 @@ public class lavaScript : MonoBehaviour {
     public float burnDamage;
     GameObject hurtable;
     bool shouldHurt;
+    IEnumerator burning;
 
 	// Use this for initialization
 	void Start () {
@@ -18,7 +19,7 @@ public class lavaScript : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Starts a burn loop when the player enters, and leaving sets shouldHurt so the loop stops.
+    /// Starts a burn loop when the player enters, and leaving stops it.
     /// </summary>
     void OnTriggerEnter(Collider col)
     {
@@ -26,7 +27,8 @@ public class lavaScript : MonoBehaviour {
         {
             hurtable = col.gameObject;
             shouldHurt = true;
-            StartCoroutine(Hurt());
+            burning = Hurt();
+            StartCoroutine(burning);
         }
     }
 
@@ -35,6 +37,7 @@ public class lavaScript : MonoBehaviour {
         if (col.gameObject.tag == "Player")
         {
             shouldHurt = false;
+            StopCoroutine(burning);
         }
     }
 

@@ -120,8 +120,13 @@ public class WorldTests : Play
         Run("50");
         Assert.Equal(85, P.health);
         Put(P.gameObject, 0, 0);
+        Run("10");
+        Put(P.gameObject, -10, 0);
+        Run("51");
+        Assert.Equal(70, P.health);
+        Put(P.gameObject, 0, 0);
         Run("60");
-        Assert.Equal(85, P.health);
+        Assert.Equal(70, P.health);
     }
 
     [Fact]
