@@ -115,14 +115,14 @@ public class weaponScript : MonoBehaviour
         if (gunType == "projectile")
         {
             shotProjectile = Instantiate(projectile, projectileOrigin.transform.position, projectileOrigin.transform.rotation);
-            StartCoroutine(DestroyProjectile(projectileLife));
+            StartCoroutine(DestroyProjectile(shotProjectile, projectileLife));
         }
     }
 
-    IEnumerator DestroyProjectile(float delay)
+    IEnumerator DestroyProjectile(GameObject projectileToDestroy, float delay)
     {
         yield return new WaitForSeconds(delay);
-        Destroy(shotProjectile);
+        Destroy(projectileToDestroy);
         yield return null;
     }
 }

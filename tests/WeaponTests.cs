@@ -161,9 +161,13 @@ public class WeaponTests : Play
         Run("120");
         Run("20 MouseY=5");
         Run("1 Mouse0");
-        Run("100");
-        Assert.NotNull(GameObject.Find("PlasmaBall(Clone)"));
-        Run("60");
+        var first = GameObject.Find("PlasmaBall(Clone)");
+        Run("12 Mouse0");
+        Assert.Equal(2, Object.FindObjectsOfType<projectileScript>().Length);
+        Run("140");
+        Assert.False(first);
+        Assert.Single(Object.FindObjectsOfType<projectileScript>());
+        Run("20");
         Assert.Null(GameObject.Find("PlasmaBall(Clone)"));
     }
 
