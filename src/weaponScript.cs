@@ -102,10 +102,11 @@ public class weaponScript : MonoBehaviour
     //Ammo pickup
     void AddAmmo(AmmoWrapper ammoWrap)
     {
-        // The cap is checked before adding, so 95 of 100 plus a pickup of 20 gives 115.
         if (ammoWrap.ammoType == gunType && ammunition < maxAmmo)
         {
             ammunition = ammunition + ammoWrap.ammoAmount;
+            if (ammunition > maxAmmo)
+                ammunition = maxAmmo;
         }
     }
 
