@@ -82,7 +82,7 @@ public class doorScript : MonoBehaviour {
         // The speed is restored after the deceleration so the descent starts at the configured
         // rate.
         doorMoveSpd = originalMoveSpd;
-        for (float i = posUp.y; i > posDown.y*1.5f; i -= doorMoveSpd)
+        for (float i = posUp.y; i > halfwayPoint.y; i -= doorMoveSpd)
         {
             doorMoveSpd += doorMoveSpd / 200f;
             doorObjTransform.position = new Vector3(posDown.x, i, posDown.z);

@@ -104,6 +104,16 @@ public class WorldTests : Play
         Assert.Equal(1.5f, door.position.y, 0.1);
         Assert.Equal(100, P.health);
 
+        door.position = new Vector3(0, -1, -10);
+        Put(P.gameObject, 0, -8.5f);
+        Run("1");
+        Run("1 F");
+        Put(P.gameObject, 0, -5);
+        Run("200");
+        Assert.Equal(-1, door.position.y, 0.1);
+        Assert.Equal(100, P.health);
+        door.position = new Vector3(0, 1.5f, -10);
+
         Put(P.gameObject, 0, -10);
         Run("1");
         Run("1 F");
