@@ -105,7 +105,7 @@ public class projectileScript : MonoBehaviour
             projectileSound.clip = projectileSounds[0];
             projectileSound.Play();
         }
-        else if (isRocket == false)
+        else if (isRocket == false && projectileBounceLimit > 0)
         {
             Instantiate(plasmaBallExplosionObj, transform.position, transform.rotation);
             Destroy(gameObject);
@@ -132,7 +132,7 @@ public class projectileScript : MonoBehaviour
                     // The collider is disabled first so it cannot trigger again during the
                     // one-second wait.
                     Destroy(gameObject, 1);
-                    Instantiate(explosionObj);
+                    Instantiate(explosionObj, transform.position, transform.rotation);
                 }
             }
             else

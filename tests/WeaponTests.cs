@@ -159,6 +159,10 @@ public class WeaponTests : Play
         Assert.NotNull(GameObject.Find("PlasmaExplosion(Clone)"));
 
         Run("120");
+        Weapon(3).projectile.GetComponent<projectileScript>().projectileBounceLimit = 0;
+        Run("1 Mouse0");
+        Run("40");
+        Assert.Single(Object.FindObjectsOfType<explosionScript>());
         Run("20 MouseY=5");
         Run("1 Mouse0");
         var first = GameObject.Find("PlasmaBall(Clone)");
@@ -202,13 +206,21 @@ public class WeaponTests : Play
     }
 
     [Fact]
-    public void RocketTouchingThePlayerBeforeItsDelayDoesNotExplode()
+    public void RocketTouchingThePlayerExplodesThereOnlyAfterItsDelay()
     {
         var rocket = Object.Instantiate(Weapon(4).projectile, P.transform.position, Quaternion.identity);
         Run("2");
         Assert.Null(GameObject.Find("Explosion(Clone)"));
         Assert.False(rocket.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(100, P.health);
+
+        Put(P.gameObject, -3, 10);
+        Object.Instantiate(Weapon(4).projectile, new Vector3(-3, 1, 2), Quaternion.identity);
+        Run("30");
+        Vector3 blast = GameObject.Find("Explosion(Clone)").transform.position;
+        Assert.Equal(-3, blast.x, 3);
+        Assert.InRange(blast.z, 9, 10);
+        Assert.True(P.health < 100);
     }
 
     [Fact]
