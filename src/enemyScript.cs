@@ -42,6 +42,7 @@ public class enemyScript : MonoBehaviour
     private bool isShooting;
     private int audioSrcUseIndex = 0;
     private bool hasAnimations;
+    private IEnumerator meleeAttack;
     public bool ragdollOnDeath;
     // Use this for initialization
     void Start()
@@ -158,9 +159,10 @@ public class enemyScript : MonoBehaviour
                     muzzleFlash.SetActive(false);
                 }
             
-            // enemyAnim is used here without a null check, so an enemy with no Animator needs one
-            // assigned before it dies.
-            enemyAnim.speed = 1 + (Mathf.Abs(enemyRb.velocity.x + enemyRb.velocity.z) / 2);
+            if (hasAnimations)
+            {
+                enemyAnim.speed = 1 + (Mathf.Abs(enemyRb.velocity.x + enemyRb.velocity.z) / 2);
+            }
             isAlive = false;
         }
         
@@ -176,9 +178,11 @@ public class enemyScript : MonoBehaviour
                     {
                         playerPos = rayHit.collider.transform.position;
                         seesPlayer = true;
-                        enemyAudio.clip = enemySounds[0];
-                        // The alert sound restarts on every frame the player is in view.
-                        enemyAudio.Play();
+                        if (!isHuntingPlayer)
+                        {
+                            enemyAudio.clip = enemySounds[0];
+                            enemyAudio.Play();
+                        }
 
                         isHuntingPlayer = true;
                         shouldMove = true;
@@ -201,7 +205,10 @@ public class enemyScript : MonoBehaviour
                 if (enemyType == "hitscan")
                 {
                     canAttack = false;
-                    enemyAnim.Play("idle");
+                    if (hasAnimations)
+                    {
+                        enemyAnim.Play("idle");
+                    }
                 }
             }
         }
@@ -226,11 +233,12 @@ public class enemyScript : MonoBehaviour
     {
         // Melee damage begins when the player enters this enemy's trigger and repeats every
         // meleeDelay seconds.
-        if (col.gameObject.tag == "Player" && enemyType == "melee")
+        if (col.gameObject.tag == "Player" && enemyType == "melee" && isAlive)
         {
             canAttack = true;
             player = col.gameObject;
-            StartCoroutine(MeleeAttack());
+            meleeAttack = MeleeAttack();
+            StartCoroutine(meleeAttack);
 
 
         }
@@ -243,9 +251,7 @@ public class enemyScript : MonoBehaviour
         {
             canAttack = false;
             player = col.gameObject;
-            // StopCoroutine with a new enumerator does not stop the running loop; the canAttack
-            // flag is what ends it.
-            StopCoroutine(MeleeAttack());
+            StopCoroutine(meleeAttack);
             
 
         }
@@ -346,9 +352,9 @@ public class enemyScript : MonoBehaviour
             muzzleFlash.SetActive(false);
             // The random wait spaces out shots by hitscanDelay times 0.9 to 1.3.
             yield return new WaitForSeconds(hitscanDelay * Random.Range(0.9f, 1.3f));
-            isShooting = false;
             canAttack = true;
             yield return null;
+            isShooting = false;
         }
     }
 

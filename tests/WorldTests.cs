@@ -25,6 +25,10 @@ public class WorldTests : Play
         reaper.SendMessage("Hurt", 10f);
         Run("20");
         Assert.True(reaper.transform.position.z < 24);
+
+        hooligan.SendMessage("Hurt", 60f);
+        Run("1");
+        Assert.Same(hooligan.enemySounds[2], hooligan.enemyAudio.clip);
     }
 
     [Fact]
@@ -35,6 +39,11 @@ public class WorldTests : Play
         Assert.InRange(P.health, 89, 91);
         Run("55");
         Assert.InRange(P.health, 78, 82);
+        Put(P.gameObject, 0, 15);
+        Run("10");
+        Put(P.gameObject, 0, 23.5f);
+        Run("45");
+        Assert.InRange(P.health, 67, 73);
         Put(P.gameObject, 0, 15);
         float health = P.health;
         Run("120");
@@ -61,8 +70,12 @@ public class WorldTests : Play
     {
         var hooligan = Enemy("hooligan");
         var gunner = Enemy("gunner");
+        var plain = Object.Instantiate(gunner.gameObject, new Vector3(-15, 1, 25), Quaternion.identity).GetComponent<enemyScript>();
+        plain.enemyAnim = null;
+        Run("2");
         gunner.transform.rotation = Quaternion.Euler(0, 90, 0);
         foreach (string name in Level.EnemyNames) Enemy(name).SendMessage("Hurt", 100f);
+        plain.SendMessage("Hurt", 100f);
         Run("1");
         Assert.NotNull(GameObject.Find("HooliganRagdoll(Clone)"));
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
@@ -74,6 +87,7 @@ public class WorldTests : Play
         Assert.Null(Enemy("reaper"));
         Run("200");
         Assert.Null(Enemy("gunner"));
+        Assert.False(plain);
         Run("100");
         Assert.Null(Enemy("hooligan"));
     }
