@@ -405,8 +405,7 @@ public class playerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// An infinite ray against layer 0. If it hits nothing, rayHit.distance stays at its default of
-	/// 0.
+	/// An infinite ray against layer 0. If it hits nothing, the distance is infinite.
 	/// </summary>
 	private float DistanceToGround() {
 		float distanceReturn;
@@ -414,7 +413,9 @@ public class playerScript : MonoBehaviour {
 		layermask = 1;
 		Ray ray = new Ray(raycastOrigin.position, -Vector3.up);
 		RaycastHit rayHit = new RaycastHit();
-		Physics.Raycast(ray, out rayHit, Mathf.Infinity, layermask);
+		if(!Physics.Raycast(ray, out rayHit, Mathf.Infinity, layermask)) {
+			return Mathf.Infinity;
+		}
 		distanceReturn = rayHit.distance;
 		return distanceReturn;
 	}

@@ -62,8 +62,10 @@ public class PlayerTests : Play
         P.SendMessage("Hurt", 65f);
         Run("20");
         Assert.Equal("OUCH!", Level.Message());
-        P.transform.position = new Vector3(0, -60, 0);
-        Run("1");
+        Put(P.gameObject, 40, 0);
+        Run("25");
+        Assert.True(P.transform.position.y < 0);
+        Run("100");
         Assert.Equal(0, P.health);
         Assert.False(P.statusBar.activeSelf);
     }
