@@ -312,7 +312,7 @@ public class playerScript : MonoBehaviour {
 	/// cached damage, fire rate and muzzle flash are reloaded at the end.
 	/// </summary>
 	void ChangeWeapon(int changeAmount, bool isScrolled) {
-		if(!isChangingWeapon && isScrolled) {
+		if(isScrolled) {
 
 			int previousWeaponIndex;
 			int nextWeaponIndex;
@@ -360,7 +360,7 @@ public class playerScript : MonoBehaviour {
 			}
 
 		}
-		else if(!isScrolled && !isChangingWeapon) {
+		else if(!isScrolled) {
 			// Number-key offsets come from WeaponChangeAnimation, which computes them from
 			// lastPressedNumber and curWeaponIndex so that the sum lands on slot lastPressedNumber
 			// - 1.
@@ -978,16 +978,17 @@ public class playerScript : MonoBehaviour {
 
 	/// <summary>
 	/// Zooms the weapon camera's field of view down to 1, swaps the weapon, then zooms back.
-	/// isChangingWeapon is set only after the zoom-out, and cleared at the end.
+	/// isChangingWeapon is set before the zoom-out, and cleared at the end.
 	/// </summary>
 	private IEnumerator WeaponChangeAnimation(int weaponChangeAmount, bool isScroll, bool justAnim) {
-		if(!(!isShooting && !Input.GetKey(KeyCode.Mouse0)) || isDead) {
+		if(!(!isShooting && !Input.GetKey(KeyCode.Mouse0)) || isDead || isChangingWeapon) {
 			yield break;
 		}
 		float weaponCamFov = weaponCam.fieldOfView;
 		float weaponCamFovOriginal = weaponCamFov;
 		if(isScroll) {
 			if(!isChangingWeapon && !isDead) {
+				isChangingWeapon = true;
 				for(float i = weaponCamFov; i >= 1; i -= 3) {
 					weaponCam.fieldOfView = i;
 					yield return new WaitForEndOfFrame();
@@ -995,7 +996,6 @@ public class playerScript : MonoBehaviour {
 				if(!justAnim) {
 					ChangeWeapon(weaponChangeAmount, true);
 				}
-				isChangingWeapon = true;
 				yield return new WaitForSeconds(0.05f);
 				for(float i = 1; i <= weaponCamFovOriginal; i += 3) {
 					weaponCam.fieldOfView = i;
@@ -1105,6 +1105,7 @@ public class playerScript : MonoBehaviour {
 					break;
 			}
 			if(!isChangingWeapon && !isDead) {
+				isChangingWeapon = true;
 				for(float i = weaponCamFov; i >= 1; i -= 3) {
 					weaponCam.fieldOfView = i;
 					yield return new WaitForEndOfFrame();
@@ -1112,7 +1113,6 @@ public class playerScript : MonoBehaviour {
 				if(!justAnim) {
 					ChangeWeapon(weaponChangeAmount, false);
 				}
-				isChangingWeapon = true;
 				yield return new WaitForSeconds(0.05f);
 				for(float i = 1; i <= weaponCamFovOriginal; i += 3) {
 					weaponCam.fieldOfView = i;

@@ -75,9 +75,10 @@ public class WeaponTests : Play
     {
         P.SendMessage("GiveAmmo", new object[] { "chaingun", 20 });
         P.SendMessage("GiveAmmo", new object[] { "plasma", 20 });
-        Run("1 Scroll=1");
+        Run("5 Scroll=1");
         Run("50");
         Assert.Equal(2, P.curWeaponIndex);
+        Assert.InRange(P.weaponCam.fieldOfView, 58, 60);
         Run("1 Alpha1");
         Run("50");
         Assert.Equal(0, P.curWeaponIndex);
