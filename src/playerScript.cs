@@ -321,7 +321,7 @@ public class playerScript : MonoBehaviour {
 				case -1:
 					previousWeaponIndex = curWeaponIndex + changeAmount;
 					if(previousWeaponIndex < 0) {
-						previousWeaponIndex = weapons.Length;
+						previousWeaponIndex = weapons.Length - 1;
 					}
 					if(weapons[previousWeaponIndex].GetComponent<weaponScript>().isAvailable) {
 						curWeaponIndex = previousWeaponIndex;
@@ -333,7 +333,7 @@ public class playerScript : MonoBehaviour {
 							tempIndex--;
 						}
 						if(previousWeaponIndex < 0 || !weapons[previousWeaponIndex].GetComponent<weaponScript>().isAvailable) {
-							previousWeaponIndex = weapons.Length;
+							previousWeaponIndex = weapons.Length - 1;
 						}
 						curWeaponIndex = previousWeaponIndex;
 					}
@@ -1325,7 +1325,8 @@ public class playerScript : MonoBehaviour {
 		}
 		// Clearing the text releases any message waiting in the loop above.
 		msgText.text = "";
-		Destroy(msgText);
+		Destroy(msgText.gameObject);
+		Destroy(msgTextMaterial);
 		yield return null;
 	}
 }
