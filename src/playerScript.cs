@@ -408,16 +408,13 @@ public class playerScript : MonoBehaviour {
 	/// An infinite ray against layer 0. If it hits nothing, the distance is infinite.
 	/// </summary>
 	private float DistanceToGround() {
-		float distanceReturn;
 		int layermask = 1;
-		layermask = 1;
 		Ray ray = new Ray(raycastOrigin.position, -Vector3.up);
 		RaycastHit rayHit = new RaycastHit();
 		if(!Physics.Raycast(ray, out rayHit, Mathf.Infinity, layermask)) {
 			return Mathf.Infinity;
 		}
-		distanceReturn = rayHit.distance;
-		return distanceReturn;
+		return rayHit.distance;
 	}
 
 	/// <summary>
