@@ -80,7 +80,7 @@ namespace UnityEngine
 
         static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -111,7 +111,7 @@ namespace UnityEngine
 
         public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
 
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
+        internal static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
             Vector3 a = from.normalized, b = to.normalized;
             float d = Math.Clamp(Vector3.Dot(a, b), -1f, 1f);
@@ -157,7 +157,7 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static Color white => new Color(1, 1, 1, 1);
+        internal static Color white => new Color(1, 1, 1, 1);
     }
 
     public struct Rect
